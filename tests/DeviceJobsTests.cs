@@ -45,9 +45,7 @@ namespace AsyncDeviceSetting.Tests
         public void Login_ReportsAccountValidityAndOtherUsers()
         {
             AddPlayer("JOB-LOGIN", true);
-            SimulatedPlayer busy = AddPlayer("JOB-LOGIN-BUSY", false);
-            busy.OtherLoginedUsernames = new string[] { "operator" };
-            AsyncDeviceSearch.Instance.Connect("JOB-LOGIN-BUSY");
+            AddPlayer("JOB-LOGIN-BUSY", true).OtherLoginedUsernames = new string[] { "operator" };
             LoginResult result = null;
 
             AsyncDeviceLogin.Login("JOB-LOGIN", "admin", "123456", (r) => result = r);
@@ -91,9 +89,7 @@ namespace AsyncDeviceSetting.Tests
         [Fact]
         public void GetFirmwareVersion_ReadsPlayerFields_OrEmptyOnFailure()
         {
-            SimulatedPlayer player = AddPlayer("JOB-VERSION", false);
-            player.Firmware = new FirmwareVersionInfo() { SN = "JOB-VERSION-BOARD", ProductName = "Player", Mac = "00:11:22:33:44:55", FpgaVersion = "1.2" };
-            AsyncDeviceSearch.Instance.Connect("JOB-VERSION");
+            AddPlayer("JOB-VERSION", true).Firmware = new FirmwareVersionInfo() { SN = "JOB-VERSION-BOARD", ProductName = "Player", Mac = "00:11:22:33:44:55", FpgaVersion = "1.2" };
             GetFirmwareVersionResult result = null;
 
             AsyncDeviceVersionmanager.getFirmwareVersion("JOB-VERSION", (r) => result = r);
