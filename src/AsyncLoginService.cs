@@ -51,10 +51,13 @@ namespace AsyncDeviceSetting
             }
             // Only a serial number registered by VerifyAndDone wakes its waiting caller, with the
             // new connection state.
-            if (_loginConnect.ContainsKey(e.SN))
+            lock (_loginConnect)
             {
-                _loginConnect[e.SN] = e.IsConnect;
-                _waiteEvent.Set();
+                if (_loginConnect.ContainsKey(e.SN))
+                {
+                    _loginConnect[e.SN] = e.IsConnect;
+                    _waiteEvent.Set();
+                }
             }
 
         }
@@ -127,19 +130,26 @@ namespace AsyncDeviceSetting
             }
         }
         /// <summary>
-        /// Blocks the calling thread with no timeout until a connect event for this serial number
+        /// Returns true at once when the device is already connected. Otherwise connects it and
+        /// blocks the calling thread with no timeout until a connect event for this serial number
         /// arrives. Only one serial number is tracked at a time, because the map is cleared first.
         /// </summary>
         public bool VerifyAndDone(string sn)
         {
-            _loginConnect.Clear();
-            _loginConnect.Add(sn, false);
+            lock (_loginConnect)
+            {
+                _loginConnect.Clear();
+                _loginConnect.Add(sn, false);
+                _waiteEvent.Reset();
+            }
             if (!search.IsConnect(sn))
             {
-                Connect();
+                Task.Factory.StartNew(() => { search.Connect(sn); });
             }
-            // If the device is already connected, no Connect call is made, so the wait ends only
-            // on the next connect event for this serial number.
+            else
+            {
+                return true;
+            }
             _waiteEvent.WaitOne();
             return _loginConnect[sn];
 

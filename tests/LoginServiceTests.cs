@@ -1,4 +1,5 @@
 using Novc.Platform.DAL.Player.Access.Simulation;
+using System;
 using System.Threading;
 using System.Threading.Tasks;
 using Xunit;
@@ -46,18 +47,23 @@ namespace AsyncDeviceSetting.Tests
         }
 
         [Fact]
-        public void VerifyAndDone_ConnectsStoredSn_FalseWhenNotOnNetwork()
+        public void VerifyAndDone_ConnectsRequestedSn_TrueWhenConnected_FalseWhenNotOnNetwork()
         {
-            DeviceJobsTests.AddPlayer("KEEP-DONE", false);
-            AsyncLoginService.Instance.LoginInfo = new LoginInfo() { SN = "KEEP-DONE" };
-            Assert.True(AsyncLoginService.Instance.VerifyAndDone("KEEP-DONE"));
-            Assert.True(AsyncDeviceSearch.Instance.IsConnect("KEEP-DONE"));
-
-            AsyncLoginService.Instance.LoginInfo = new LoginInfo() { SN = "KEEP-DONE-MISSING" };
             // VerifyAndDone waits for an OnConnect with no timeout of its own, so a missing event would hang.
-            Task<bool> verify = Task.Run(() => AsyncLoginService.Instance.VerifyAndDone("KEEP-DONE-MISSING"));
-            Assert.True(verify.Wait(5000));
-            Assert.False(verify.Result);
+            Func<string, bool> verifyAndDone = (sn) =>
+            {
+                Task<bool> verify = Task.Run(() => AsyncLoginService.Instance.VerifyAndDone(sn));
+                Assert.True(verify.Wait(5000));
+                return verify.Result;
+            };
+            DeviceJobsTests.AddPlayer("KEEP-DONE", false);
+            AsyncLoginService.Instance.LoginInfo = new LoginInfo() { SN = "KEEP-DONE-STORED" };
+            Assert.True(verifyAndDone("KEEP-DONE"));
+            Assert.True(AsyncDeviceSearch.Instance.IsConnect("KEEP-DONE"));
+            Assert.True(verifyAndDone("KEEP-DONE"));
+
+            AsyncLoginService.Instance.LoginInfo = null;
+            Assert.False(verifyAndDone("KEEP-DONE-MISSING"));
         }
 
         [Fact]
